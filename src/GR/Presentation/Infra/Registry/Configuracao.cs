@@ -55,7 +55,7 @@ namespace GR.Presentation.Infra.Registry
             TimeOut = (servico.GetValue(chave, RegistryNames.ServiceTimeOut) ?? "00:10:00").ToTimeSpan();
             HostNameHistory =  servico.GetValue(chave, RegistryNames.ServiceHostNameHistory) ?? string.Empty;
             DatabaseNameHistory = servico.GetValue(chave, RegistryNames.DatabaseNameHistory) ?? string.Empty;
-            UrlBase = GR.Presentation.Infra.Properties.Settings.Default.UrlBase;
+            UrlBase = global::Presentation.Infra.Properties.Settings.Default.UrlBase;
         }
 
         /// <summary>

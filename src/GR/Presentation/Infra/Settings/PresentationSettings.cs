@@ -1,4 +1,5 @@
 using System.Drawing.Printing;
+using Properties = global::Presentation.Infra.Properties;
 
 namespace GR.Presentation.Infra.Settings
 {

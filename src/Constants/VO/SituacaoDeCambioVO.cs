@@ -1,0 +1,7 @@
+namespace Constants.VO
+{
+    public class SituacaoDeCambioVO
+    {
+        public const string EmAberto = "Em Aberto";
+    }
+}

@@ -1,0 +1,10 @@
+namespace DataTransfer.DTO
+{
+    public class ContaContabilDTO
+    {
+        public int Id { get; set; }
+        public string Classificacao { get; set; }
+        public string Nome { get; set; }
+        public int CodigoReduzido { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace DataTransfer.DTO
+{
+    public class ContaDeEmailDTO
+    {
+        public int Id { get; set; }
+        public string Descricao { get; set; }
+    }
+}

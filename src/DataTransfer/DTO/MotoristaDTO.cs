@@ -1,0 +1,7 @@
+namespace DataTransfer.DTO
+{
+    public class MotoristaDTO
+    {
+        public string Nome { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace DataTransfer.DTO
+{
+    public class ServicoISSDTO
+    {
+        public int Id { get; set; }
+        public string Codigo { get; set; }
+        public string Descricao { get; set; }
+    }
+}

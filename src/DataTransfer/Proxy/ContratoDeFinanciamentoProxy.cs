@@ -1,0 +1,8 @@
+namespace DataTransfer.Proxy
+{
+    public class ContratoDeFinanciamentoProxy
+    {
+        public int Id { get; set; }
+        public string NumeroDoContrato { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace DataTransfer.Proxy
+{
+    public class ContratoDeServicosProxy
+    {
+        public int Id { get; set; }
+        public string Descricao { get; set; }
+    }
+}

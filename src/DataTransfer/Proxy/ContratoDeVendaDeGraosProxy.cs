@@ -1,0 +1,8 @@
+namespace DataTransfer.Proxy
+{
+    public class ContratoDeVendaDeGraosProxy
+    {
+        public int IdContrato { get; set; }
+        public string Descricao { get; set; }
+    }
+}
