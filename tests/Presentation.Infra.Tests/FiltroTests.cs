@@ -152,6 +152,14 @@ namespace Presentation.Infra.Tests
             Assert.Equal(1, colecao.Find("soja", 0));
             Assert.Equal(-1, colecao.Find("soja", 1));
             Assert.Equal(-1, colecao.Find(" ", 0));
+            colecao.Search("Nome", "so");
+            Assert.Equal(1, colecao.Find("depois", -1));
+
+            var comTotais = new ExtendedObservableCollection<Linha>(Colecao().Append(new Linha { Nome = "Subtotal" }).ToList());
+            comTotais.Search("soja", 2);
+            Assert.Equal(new[] { "Soja", "Milho", "Total", "Subtotal" }, comTotais.Select(l => l.Nome));
+            comTotais.Search(new[] { "Nome" }, "soja", 2);
+            Assert.Equal(new[] { "Soja", "Total", "Subtotal" }, comTotais.Select(l => l.Nome));
         }
 
         [Fact]

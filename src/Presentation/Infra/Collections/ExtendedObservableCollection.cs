@@ -189,8 +189,6 @@ namespace Presentation.Infra.Collections
             else
             {
                 toBeSearch = this.Take(this.Count - ignorable).ToList();
-                // In this branch the ignored tail comes from the visible list, which has the tail
-                // from the previous search in reversed order.
                 toBeIgnored = ignorable > 0 ? this.ToList().GetRange(this.Count - ignorable, ignorable) : new List<T>();
             }
 
@@ -200,9 +198,6 @@ namespace Presentation.Infra.Collections
             List<T> source = toBeSearch.Where(this.compare).ToList();
             if (toBeIgnored.Any())
             {
-                // List.Reverse reverses the tail in place before it is appended. Reversing the
-                // visible tail on each narrowing search swaps its order every time.
-                toBeIgnored.Reverse();
                 source.AddRange(toBeIgnored);
             }
 
@@ -211,9 +206,6 @@ namespace Presentation.Infra.Collections
 
         public void Search(IEnumerable<string> propertiesNames, string textToSearch, int ignorable)
         {
-            //Armazenamos as propriedades a serem utilizadas na busca.
-            searchPropertiesNames = propertiesNames;
-
             if (textToSearch == null || textToSearch.Trim().Length == 0)
             {
                 this.currentTextToSearch = textToSearch;
@@ -229,6 +221,9 @@ namespace Presentation.Infra.Collections
             }
 
             textToSearch = textToSearch.Trim().ToUpper();
+
+            //Armazenamos as propriedades a serem utilizadas na busca.
+            searchPropertiesNames = propertiesNames;
 
             List<T> toBeSearch;
             List<T> toBeIgnored;
@@ -248,7 +243,6 @@ namespace Presentation.Infra.Collections
             List<T> source = toBeSearch.Where(this.compare).ToList();
             if (toBeIgnored.Any())
             {
-                toBeIgnored.Reverse();
                 source.AddRange(toBeIgnored);
             }
 
