@@ -138,10 +138,15 @@ namespace Presentation.Infra.Tests
             var moedasDiferentes = Nota(1, 10m, DateTime.Today, 2, 2m);
             moedasDiferentes.Itens.Add(new NotaFiscalDeCompraDTO.ItemDTO { IdMoedaDaOrdemDeCompra = 3, ValorLiquidoEmMoedaEstrangeira = 1m });
 
-            Assert.Equal("Há notas ou itens de notas em moedas diferentes!",
-                Assert.Throws<Exception>(() => factory.Cria(new[] { moedasDiferentes }, cotacao, "Boleto")).Message);
-            Assert.Equal("Há nota(s) sem o respectivo valor da compra na moeda de origem!",
-                Assert.Throws<Exception>(() => factory.Cria(new[] { Nota(1, 10m, DateTime.Today, 2) }, cotacao, "Boleto")).Message);
+            var prazos = new[] { new PrazoDePagamentoDTO { Dias = 30, Percentagem = 100m } };
+            foreach (var cria in new Func<NotaFiscalDeCompraDTO, LancamentoDeContasAPagarDTO>[]
+                { nota => factory.Cria(new[] { nota }, cotacao, "Boleto"), nota => factory.Cria(new[] { nota }, cotacao, prazos, "Boleto", "Cliente") })
+            {
+                Assert.Equal("Há notas ou itens de notas em moedas diferentes!",
+                    Assert.Throws<Exception>(() => cria(moedasDiferentes)).Message);
+                Assert.Equal("Há nota(s) sem o respectivo valor da compra na moeda de origem!",
+                    Assert.Throws<Exception>(() => cria(Nota(1, 10m, DateTime.Today, 2))).Message);
+            }
             Assert.Equal("Cotação atual da moeda de origem não encontrada!",
                 Assert.Throws<Exception>(() => factory.Cria(new[] { Nota(1, 10m, DateTime.Today, 2, 2m) }, null, "Boleto")).Message);
         }

@@ -135,7 +135,7 @@ namespace Presentation.Infra.Factory
                 NomeDaEmpresa = notaFiscal.Empresa.RazaoSocial,
                 NomeDoFornecedor = notaFiscal.NomeDoFornecedor,
                 IdMoeda = idMoedaDoLancamento,
-                ValorEmMoedaEstrangeira = idMoedaDoLancamento != 1 ? calculaValorDoLancamentoEmMoedaEstrangeira(notas) : (decimal?)null,
+                ValorEmMoedaEstrangeira = idMoedaDoLancamento != 1 ? calculaValorDoLancamentoEmMoedaEstrangeira(idMoedaDoLancamento, notas) : (decimal?)null,
                 ValorTotal = notas.Sum(n => n.SaldoAIntegrarComFinanceiro),
                 NumeroDeParcelas = prazos.Count(),
                 NumeroDocumento = extraiNumerosDasNotas(notas),
