@@ -44,9 +44,10 @@ namespace Presentation.Infra.Tests
 
             var referencia = (Reference)assinatura.SignedInfo.References[0];
             Assert.Equal("#r1", referencia.Uri);
-            Assert.Empty(Transformacoes(assinatura));
+            Assert.Equal(new[] { SignedXml.XmlDsigEnvelopedSignatureTransformUrl }, Transformacoes(assinatura));
             Assert.Equal(certificado.Thumbprint, assinatura.KeyInfo.OfType<KeyInfoX509Data>().Single().Certificates.Cast<X509Certificate2>().Single().Thumbprint);
             Assinatura(Carrega(assinador.SignXml(Xml, certificado, "r1", "assinaturas")), "assinaturas");
+            Assinatura(Carrega(assinador.SignXml(Xml, certificado, null)), "lote");
         }
 
         [Fact]

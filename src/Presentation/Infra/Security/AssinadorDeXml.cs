@@ -40,13 +40,12 @@ namespace Presentation.Infra.Security
 			{
 				SigningKey = certificado.GetRSAPrivateKey()
 			};
+			reference.AddTransform(new XmlDsigEnvelopedSignatureTransform());
 			signedXml.AddReference(reference);
 			KeyInfo keyInfo = new KeyInfo();
 			keyInfo.AddClause(new KeyInfoX509Data(certificado));
 			signedXml.KeyInfo = keyInfo;
 			signedXml.SignedInfo.SignatureMethod = "http://www.w3.org/2000/09/xmldsig#rsa-sha1";
-			// The signature is computed before it is inserted, so the digest never includes the
-			// Signature element itself.
 			signedXml.ComputeSignature();
 			XmlElement xml = signedXml.GetXml();
 			if (tagNameToSign == null)
