@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
@@ -19,17 +18,19 @@ namespace Presentation.Infra.Tests
 {
     public class ContextTests
     {
-        const string ChaveDoUsuario = "Back Consultoria/Gerente Rural";
+        const string ChaveDoUsuario = RegistryNames.RalbeRaoria + "/" + RegistryNames.GerenteRural;
         readonly RegistryService servico = new RegistryService();
 
         public ContextTests()
         {
-            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("Back Consultoria", false);
-            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("DraleLia", false);
-            Microsoft.Win32.Registry.LocalMachine.CreateSubKey("Software").DeleteSubKeyTree("Gerente Rural", false);
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(RegistryNames.RalbeRaoria, false);
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(GR.Presentation.Infra.Registry.RegistryNames.DraleLia, false);
+            Microsoft.Win32.Registry.LocalMachine.CreateSubKey("Software").DeleteSubKeyTree(RegistryNames.GerenteRural, false);
             Contexto.HostName = null;
             Configuracao.HostName = null;
-            File.Delete(ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.PerUserRoamingAndLocal).FilePath);
+            var dados = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            foreach (var pasta in Directory.GetDirectories(dados).SelectMany(empresa => Directory.GetDirectories(empresa, typeof(ContextTests).Assembly.GetName().Name + "_*")))
+                Directory.Delete(pasta, true);
         }
 
         string Valor(RegistryKey raiz, string chave, string nome) => servico.GetValue(servico.GetKey(raiz, chave), nome);
@@ -78,7 +79,7 @@ namespace Presentation.Infra.Tests
             var mensagem = "Falha ao recuperar HKEY_LOCAL_MACHINE/SOFTWARE.\nÉ necessário reinstalar o aplicativo!";
             Assert.Equal(mensagem, Assert.Throws<Exception>(() => Configuracao.Inicializa()).Message);
 
-            var instalacao = servico.GetKey(Microsoft.Win32.Registry.LocalMachine, "Software/Gerente Rural");
+            var instalacao = servico.GetKey(Microsoft.Win32.Registry.LocalMachine, "Software/" + RegistryNames.GerenteRural);
             instalacao.SetValue("APP_NAME", "Gerente Global");
             instalacao.Flush();
             Assert.Equal(mensagem, Assert.Throws<Exception>(() => Configuracao.Inicializa()).Message);
@@ -107,7 +108,7 @@ namespace Presentation.Infra.Tests
         {
             void Verifica(Func<RegistryKey, string, RegistryKey> getKey, Func<RegistryKey, string, bool> keyExists, Func<RegistryKey, string, string> getValue)
             {
-                var raiz = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("DraleLia");
+                var raiz = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(GR.Presentation.Infra.Registry.RegistryNames.DraleLia);
                 Assert.False(keyExists(raiz, "A/B"));
                 Assert.Empty(raiz.GetSubKeyNames());
 
