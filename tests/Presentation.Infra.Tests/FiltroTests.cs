@@ -62,7 +62,7 @@ namespace Presentation.Infra.Tests
             servico.ApplyFilters();
             Assert.Equal(new[] { (2.5m).ToString("N2") }, servico.GetOptions("Valor").Select(o => o.Caption));
 
-            servico.GetOptions("Nome").ForEach(o => o.Selected = true);
+            servico.GetOptions("Nome").ApplySelection(true);
             servico.ApplyFilters();
             Assert.Equal(new[] { true, false }, servico.GetOptions("Valor").Select(o => o.Selected));
             Assert.Equal(2, servico.FilteredData.Count);
