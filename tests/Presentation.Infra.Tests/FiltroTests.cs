@@ -64,10 +64,9 @@ namespace Presentation.Infra.Tests
 
             servico.GetOptions("Nome").ApplySelection(true);
             servico.ApplyFilters();
-            Assert.Equal(new[] { true, false }, servico.GetOptions("Valor").Select(o => o.Selected));
-            Assert.Equal(2, servico.FilteredData.Count);
-            Assert.False(servico.IsFiltered("Nome"));
-            Assert.True(servico.IsFiltered("Valor"));
+            Assert.Equal(new[] { true, true }, servico.GetOptions("Valor").Select(o => o.Selected));
+            Assert.Equal(3, servico.FilteredData.Count);
+            Assert.False(servico.IsFiltered());
         }
 
         [Fact]
@@ -98,6 +97,11 @@ namespace Presentation.Infra.Tests
 
             Assert.Equal(new[] { "Milho", "Soja", "Trigo" }, servico.GetOptions("Nome").Select(o => o.Caption));
             Assert.Equal(new[] { "Soja", "Soja" }, servico.FilteredData.Select(l => l.Nome));
+
+            var semFiltro = new FiltroService<Linha>(new[] { L("Soja") });
+            semFiltro.GetOptions("Nome");
+            semFiltro.ReplaceOriginalData(new[] { L("Soja"), L("Milho") });
+            Assert.Equal(2, semFiltro.FilteredData.Count);
 
             var clone = servico.Clona();
             Assert.Equal(4, clone.OriginalData.Count);
@@ -150,7 +154,8 @@ namespace Presentation.Infra.Tests
             Assert.Equal(4, colecao.Count);
 
             Assert.Equal(1, colecao.Find("soja", 0));
-            Assert.Equal(-1, colecao.Find("soja", 1));
+            Assert.Equal(0, colecao.Find("soja", 1));
+            Assert.Equal(0, colecao.Find("soja", 3));
             Assert.Equal(-1, colecao.Find(" ", 0));
             colecao.Search("Nome", "so");
             Assert.Equal(1, colecao.Find("depois", -1));

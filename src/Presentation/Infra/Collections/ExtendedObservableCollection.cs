@@ -74,15 +74,15 @@ namespace Presentation.Infra.Collections
             {
                 // Sorting the same property again flips the direction, so repeated clicks on a
                 // column header alternate between ascending and descending.
-                this.sortDirection = this.sortDirection == ListSortDirection.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending;
+                this.SortDirection = this.sortDirection == ListSortDirection.Ascending ? ListSortDirection.Descending : ListSortDirection.Ascending;
             }
             else
             {
-                this.sortDirection = ListSortDirection.Ascending;
+                this.SortDirection = ListSortDirection.Ascending;
             }
 
             //Passamos a propriedade atual, para verificar novamente a ordenação da mesma.
-            this.sortPropertyName = propertyName;
+            this.SortPropertyName = propertyName;
 
             // Only the first Count - ignorable items are reordered; the last "ignorable" items
             // stay at the end in their current order, as with a grid's trailing rows. Example:
@@ -115,9 +115,9 @@ namespace Presentation.Infra.Collections
         /// </summary>
         public void Sort(string propertyName, ListSortDirection direction, int ignorable)
         {
-            this.sortDirection = direction;
+            this.SortDirection = direction;
 
-            this.sortPropertyName = propertyName;
+            this.SortPropertyName = propertyName;
 
             var toBeSorted = this.Take(this.Count - ignorable).ToList();
             IEnumerable<T> toBeIgnored = ignorable > 0 ? this.Reverse().Take(ignorable) : null;
@@ -287,9 +287,10 @@ namespace Presentation.Infra.Collections
         public void InsertNewItem(int index, T item)
         {
             this.Insert(index, item);
-            // The same index is used for the visible list and originalSource, so while a search or
-            // sort is showing, the item can land at different positions in the two lists.
-            this.originalSource.Insert(index, item);
+            // In originalSource the item goes before the item that follows it in the visible list,
+            // or at the end when it is shown last, so a search or sort showing keeps both in step.
+            int next = index + 1 < this.Count ? this.originalSource.IndexOf(this[index + 1]) : -1;
+            this.originalSource.Insert(next < 0 ? this.originalSource.Count : next, item);
         }
 
         public void RemoveItem(T item)
@@ -323,21 +324,22 @@ namespace Presentation.Infra.Collections
             textToSearch = textToSearch.Trim().ToUpper();
 
 
-            // The scan starts just after initialPosition and wraps to 0 only when the start goes
-            // past Count; it never searches the items before the start. Example: Count 5,
-            // initialPosition 4 gives start 5, which yields nothing and returns -1.
+            // The scan starts just after initialPosition and wraps around to the items before it.
+            // Example: Count 5, initialPosition 4 scans items 0 to 4.
             int initialIndex = initialPosition + 1;
             if (initialIndex > this.Count)
             {
                 initialIndex = 0;
             }
 
-            IEnumerable<T> toBeSearch = this.Skip(initialIndex);
-            // Find overwrites currentTextToSearch, which changes whether the next Search narrows
-            // the current results or restarts from the full list.
+            IEnumerable<T> toBeSearch = this.Skip(initialIndex).Concat(this.Take(initialIndex));
+            // compare reads currentTextToSearch; the text of the last Search is put back after the
+            // scan, so the next Search still narrows or restarts as it would have.
+            string searchedText = this.currentTextToSearch;
             this.currentTextToSearch = textToSearch;
 
             var found = toBeSearch.Where(c => this.compare(c)).ToList();
+            this.currentTextToSearch = searchedText;
             if (!found.Any())
                 return -1;
             // IndexOf returns the first equal element, so when an item appears twice this may be

@@ -90,7 +90,7 @@ namespace Presentation.Infra.Filtro
                 filteredData = select(filteredData, filtro);
                 // After each filter, the options of the later filters are rebuilt from the rows
                 // still left. Captions that already existed keep their selection, and new captions
-                // start unselected.
+                // start selected only in a filter that has every option selected.
                 rebuildOptions(filteredData, index);
                 index++;
             }
@@ -219,9 +219,10 @@ namespace Presentation.Infra.Filtro
         private void rebuildOptions(Filtro filter)
         {
             var selectedOptions = filter.Options.ToDictionary(p => p.Caption);
+            bool allSelected = filter.Options.SelectedCaptions().Count == filter.Options.Count;
 
             buildOptions(OriginalData, filter);
-            filter.Options.ApplySelection(false);
+            filter.Options.ApplySelection(allSelected);
 
             foreach (var item in filter.Options)
             {
@@ -237,8 +238,9 @@ namespace Presentation.Infra.Filtro
             {
                 var filtro = filtros[index];
                 var selectedOptions = filtro.Options.ToDictionary(p => p.Caption);
+                bool allSelected = filtro.Options.SelectedCaptions().Count == filtro.Options.Count;
                 buildOptions(source, filtro);
-                filtro.Options.ApplySelection(false);
+                filtro.Options.ApplySelection(allSelected);
 
                 foreach (var item in filtro.Options)
                 {
