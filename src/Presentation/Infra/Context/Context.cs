@@ -199,6 +199,7 @@ namespace Presentation.Infra.Context
             TimeOut = ((object)(registryService.GetValue(chaveGerenteRural, "SERVICE_TIMEOUT") ?? "00:01:00")).ToTimeSpan();
             HostNameHistory = registryService.GetValue(chaveGerenteRural, "SERVICE_HOST_NAME_HISTORY") ?? string.Empty;
             DatabaseNameHistory = registryService.GetValue(chaveGerenteRural, "DATABASE_NAME_HISTORY") ?? string.Empty;
+            chaveGerenteRural.Close();
 
             // Retired hosts are migrated before the save, so the registry never keeps one of the
             // legacy names after startup.
@@ -224,6 +225,7 @@ namespace Presentation.Infra.Context
             // Flush forces the values to be written to the registry now instead of waiting for the
             // key to close.
             chaveGerenteRural.Flush();
+            chaveGerenteRural.Close();
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Presentation.Infra.Context
 	{
         private static class DpiAwarenessContext
         {
-            public const int Unaware = 16;
+            public const int Unaware = -1;
         }
         private static class DpiAwareness
         {
@@ -26,7 +26,7 @@ namespace Presentation.Infra.Context
         private static extern bool SetProcessDpiAwareness(int awareness);
 
         [DllImport("user32.dll", SetLastError = true)]
-        internal static extern bool SetProcessDpiAwarenessContext(int dpiFlag);
+        internal static extern bool SetProcessDpiAwarenessContext(IntPtr dpiFlag);
 
         #endregion
 
@@ -50,8 +50,8 @@ namespace Presentation.Infra.Context
                         SetProcessDpiAwareness(DpiAwareness.Unaware);
                         break;
                     case WindowsVersion.Windows10:
-                        // 16 is passed as the awareness-context value for this call.
-                        SetProcessDpiAwarenessContext(DpiAwarenessContext.Unaware);
+                        // The awareness context is a handle; -1 is the unaware context.
+                        SetProcessDpiAwarenessContext(new IntPtr(DpiAwarenessContext.Unaware));
                         break;
                 }
             }
