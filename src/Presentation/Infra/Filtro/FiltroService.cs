@@ -219,7 +219,7 @@ namespace Presentation.Infra.Filtro
         private void rebuildOptions(Filtro filter)
         {
             var selectedOptions = filter.Options.ToDictionary(p => p.Caption);
-            bool allSelected = filter.Options.SelectedCaptions().Count == filter.Options.Count;
+            bool allSelected = !IsFiltered(filter.Name);
 
             buildOptions(OriginalData, filter);
             filter.Options.ApplySelection(allSelected);
@@ -238,7 +238,7 @@ namespace Presentation.Infra.Filtro
             {
                 var filtro = filtros[index];
                 var selectedOptions = filtro.Options.ToDictionary(p => p.Caption);
-                bool allSelected = filtro.Options.SelectedCaptions().Count == filtro.Options.Count;
+                bool allSelected = !IsFiltered(filtro.Name);
                 buildOptions(source, filtro);
                 filtro.Options.ApplySelection(allSelected);
 
