@@ -64,7 +64,7 @@ namespace Presentation.Infra.Collections
 
         public void Sort(string propertyName)
         {
-            this.Sort(propertyName, (int)0);
+            this.Sort(propertyName, 0);
         }
 
         public void Sort(string propertyName, int ignorable)
@@ -148,16 +148,16 @@ namespace Presentation.Infra.Collections
 
         public void Search(string textToSearch)
         {
-            this.Search(textToSearch, (int)0);
+            this.Search(textToSearch, 0);
         }
 
         public void Search(string propertyName, string textToSearch)
         {
-            this.Search(new List<string>() { propertyName }, textToSearch, (int)0);
+            this.Search(new List<string>() { propertyName }, textToSearch, 0);
         }
         public void Search(IEnumerable<string> propertiesNames, string textToSearch)
         {
-            this.Search(propertiesNames, textToSearch, (int)0);
+            this.Search(propertiesNames, textToSearch, 0);
         }
 
         public void Search(string textToSearch, int ignorable)

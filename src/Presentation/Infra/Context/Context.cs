@@ -195,8 +195,8 @@ namespace Presentation.Infra.Context
             DatabaseName = registryService.GetValue(chaveGerenteRural, "DATABASE_NAME") ?? nomeDoBanco;
             // The registry returns strings, so "8731" and "00:01:00" are the default port and
             // one-minute timeout, converted with ToInt and ToTimeSpan.
-            Port = ((object)(registryService.GetValue(chaveGerenteRural, "SERVICE_PORT") ?? "8731")).ToInt();
-            TimeOut = ((object)(registryService.GetValue(chaveGerenteRural, "SERVICE_TIMEOUT") ?? "00:01:00")).ToTimeSpan();
+            Port = (registryService.GetValue(chaveGerenteRural, "SERVICE_PORT") ?? "8731").ToInt();
+            TimeOut = (registryService.GetValue(chaveGerenteRural, "SERVICE_TIMEOUT") ?? "00:01:00").ToTimeSpan();
             HostNameHistory = registryService.GetValue(chaveGerenteRural, "SERVICE_HOST_NAME_HISTORY") ?? string.Empty;
             DatabaseNameHistory = registryService.GetValue(chaveGerenteRural, "DATABASE_NAME_HISTORY") ?? string.Empty;
             chaveGerenteRural.Close();

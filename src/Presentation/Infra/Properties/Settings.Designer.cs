@@ -24,7 +24,7 @@ namespace Presentation.Infra.Properties
 				return (string)this["UrlBase"];
 			}
 			set {
-				this["UrlBase"] = (object)value;
+				this["UrlBase"] = value;
 			}
 		}
 
@@ -35,7 +35,7 @@ namespace Presentation.Infra.Properties
 				return (System.Drawing.Printing.PrinterSettings)this["PrinterSettings"];
 			}
 			set {
-				this["PrinterSettings"] = (object)value;
+				this["PrinterSettings"] = value;
 			}
 		}
 	}
