@@ -386,8 +386,7 @@ namespace Presentation.Infra.Collections
                 }
                 else
                 {
-                    IEnumerable<PropertyInfo> properties = t.GetProperties();
-                    propertiesToSearch = properties;
+                    propertiesToSearch = t.GetProperties();
                 }
 
                 foreach (PropertyInfo property in propertiesToSearch)

@@ -66,10 +66,9 @@ namespace Presentation.Infra.Lookup
         public List<LookupItem> Cria(IEnumerable<CentroDeCustoDTO> centrosDeCustos)
         {
             var lookupItems = new List<LookupItem>();
-            foreach (CentroDeCustoDTO centrosDeCusto in centrosDeCustos)
+            foreach (CentroDeCustoDTO centroDeCusto in centrosDeCustos)
             {
-                string nome = centrosDeCusto.Nome;
-                LookupItem lookupItem = new LookupItem(centrosDeCusto.Id, nome);
+                LookupItem lookupItem = new LookupItem(centroDeCusto.Id, centroDeCusto.Nome);
                 lookupItems.Add(lookupItem);
             }
             return lookupItems;

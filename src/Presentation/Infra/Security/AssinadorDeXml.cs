@@ -75,10 +75,8 @@ namespace Presentation.Infra.Security
 			};
 			// The enveloped transform must come before C14N. It strips the Signature element, so
 			// the digest matches what a verifier sees after insertion.
-			XmlDsigEnvelopedSignatureTransform transform = new XmlDsigEnvelopedSignatureTransform();
-			reference.AddTransform(transform);
-			XmlDsigC14NTransform transform2 = new XmlDsigC14NTransform();
-			reference.AddTransform(transform2);
+			reference.AddTransform(new XmlDsigEnvelopedSignatureTransform());
+			reference.AddTransform(new XmlDsigC14NTransform());
 			SignedXml signedXml = new SignedXml(xmlDocument)
 			{
 				SigningKey = certificado.GetRSAPrivateKey()
