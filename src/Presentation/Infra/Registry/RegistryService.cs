@@ -10,12 +10,11 @@ namespace Presentation.Infra.Registry
 		/// </summary>
 		public RegistryKey GetKey(RegistryKey parentKey, string name)
 		{
-			string[] array = name.Split('/');
+			string[] keyNames = name.Split('/');
 			RegistryKey registryKey = null;
-			string[] array2 = array;
-			foreach (string name2 in array2)
+			foreach (string keyName in keyNames)
 			{
-				registryKey = this.getKey(parentKey, name2);
+				registryKey = this.getKey(parentKey, keyName);
 				parentKey = registryKey;
 			}
 			return registryKey;
@@ -27,12 +26,11 @@ namespace Presentation.Infra.Registry
 		/// </summary>
 		public RegistryKey GetKey(RegistryKey parentKey, string name, bool writable)
 		{
-			string[] array = name.Split('/');
+			string[] keyNames = name.Split('/');
 			RegistryKey registryKey = null;
-			string[] array2 = array;
-			foreach (string name2 in array2)
+			foreach (string keyName in keyNames)
 			{
-				registryKey = this.getKey(parentKey, name2, writable);
+				registryKey = this.getKey(parentKey, keyName, writable);
 				parentKey = registryKey;
 			}
 			return registryKey;
@@ -65,15 +63,14 @@ namespace Presentation.Infra.Registry
 		/// </summary>
 		public bool KeyExists(RegistryKey parentKey, string name)
 		{
-			string[] array = name.Split('/');
-			string[] array2 = array;
-			foreach (string name2 in array2)
+			string[] keyNames = name.Split('/');
+			foreach (string keyName in keyNames)
 			{
-				if (!this.keyExists(parentKey, name2))
+				if (!this.keyExists(parentKey, keyName))
 				{
 					return false;
 				}
-				parentKey = this.getKey(parentKey, name2, false);
+				parentKey = this.getKey(parentKey, keyName, false);
 			}
 			return true;
 		}

@@ -49,15 +49,15 @@ namespace Presentation.Infra.Security
 					return x509Certificate;
 				}
 			}
-			X509Store x509Store2 = new X509Store(StoreName.My, StoreLocation.LocalMachine);
-			x509Store2.Open(OpenFlags.ReadOnly | OpenFlags.OpenExistingOnly);
-			enumerator = x509Store2.Certificates.GetEnumerator();
+			X509Store x509StoreLocalMachine = new X509Store(StoreName.My, StoreLocation.LocalMachine);
+			x509StoreLocalMachine.Open(OpenFlags.ReadOnly | OpenFlags.OpenExistingOnly);
+			enumerator = x509StoreLocalMachine.Certificates.GetEnumerator();
 			while (enumerator.MoveNext())
 			{
-				X509Certificate2 x509Certificate2 = enumerator.Current;
-				if (string.Compare(x509Certificate2.SerialNumber, numeroDeSerie, StringComparison.InvariantCultureIgnoreCase) == 0)
+				X509Certificate2 x509Certificate = enumerator.Current;
+				if (string.Compare(x509Certificate.SerialNumber, numeroDeSerie, StringComparison.InvariantCultureIgnoreCase) == 0)
 				{
-					return x509Certificate2;
+					return x509Certificate;
 				}
 			}
 			return null;
