@@ -95,8 +95,8 @@ namespace Presentation.Infra.Factory
                 // A term that is a multiple of 30 days is read as whole months, so 60 days from 31
                 // January lands on 31 March (or the month's last day), while 45 days adds exactly
                 // 45 days.
-                bool prazoDefinidoEmDias = prazo.DiasDePrazo % 30 == 0;
-                parcela.DataVencimento = prazoDefinidoEmDias ? lancamento.DataEmissao.AddMonths(prazo.DiasDePrazo / 30) : lancamento.DataEmissao.AddDays(prazo.DiasDePrazo);
+                bool prazoDefinidoEmMeses = prazo.DiasDePrazo % 30 == 0;
+                parcela.DataVencimento = prazoDefinidoEmMeses ? lancamento.DataEmissao.AddMonths(prazo.DiasDePrazo / 30) : lancamento.DataEmissao.AddDays(prazo.DiasDePrazo);
                 parcela.Numero = numeroSequencialDaParcela++;
                 // Each installment is rounded to cents on its own, so 100.00 split 3 ways at
                 // 33.3333% gives 33.33 each and leaves 0.01 over.
@@ -155,11 +155,11 @@ namespace Presentation.Infra.Factory
             {
                 // Same month-versus-day rule as the other overload: multiples of 30 advance by
                 // calendar months.
-                bool prazoDefinidoEmDias = prazo.Dias % 30 == 0;
+                bool prazoDefinidoEmMeses = prazo.Dias % 30 == 0;
 
                 LancamentoDeContasAPagarDTO.ParcelaDTO parcela = new LancamentoDeContasAPagarDTO.ParcelaDTO()
                 {
-                    DataVencimento = prazoDefinidoEmDias ? lancamento.DataEmissao.AddMonths(prazo.Dias / 30) : lancamento.DataEmissao.AddDays(prazo.Dias),
+                    DataVencimento = prazoDefinidoEmMeses ? lancamento.DataEmissao.AddMonths(prazo.Dias / 30) : lancamento.DataEmissao.AddDays(prazo.Dias),
                     Numero = numeroSequencialDaParcela++,
                     ValorPrincipal = decimal.Round(lancamento.ValorTotal * (prazo.Percentagem / 100), 2)
                 };

@@ -203,11 +203,11 @@ namespace Presentation.Infra.Filtro
         {            
             // Sorting by the column before the Distinct call makes the options come out in that
             // column's order, with duplicates removed.
-            var ordeered = new ExtendedBindingList<T>(source.ToList());
-            ordeered.Sort(filter.Name);
+            var ordered = new ExtendedBindingList<T>(source.ToList());
+            ordered.Sort(filter.Name);
 
             var values = new List<string>();
-            foreach (T item in ordeered)
+            foreach (T item in ordered)
             {
                 string valor = getPropertyValue(item, filter.Name);
                 // Null and blank values collapse into a single empty-string option.
