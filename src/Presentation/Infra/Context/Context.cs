@@ -190,15 +190,15 @@ namespace Presentation.Infra.Context
             // Global uses its own default database name; Rural, Off-Line and unknown process names
             // all default to "GerenteRural".
             string nomeDoBanco = (NomeDoAplicativo == gerenteGlobal ? "GerenteGlobal" : "GerenteRural");
-            RegistryKey chaveGerenteRural = registryService.GetKey(Microsoft.Win32.Registry.CurrentUser, @"Back Consultoria/Gerente Rural");
-            HostName = registryService.GetValue(chaveGerenteRural, "SERVICE_HOST_NAME") ?? "localhost";
-            DatabaseName = registryService.GetValue(chaveGerenteRural, "DATABASE_NAME") ?? nomeDoBanco;
+            RegistryKey chaveGerenteRural = registryService.GetKey(Microsoft.Win32.Registry.CurrentUser, $"{RegistryNames.RalbeRaoria}/{RegistryNames.GerenteRural}");
+            HostName = registryService.GetValue(chaveGerenteRural, RegistryNames.ServiceHostName) ?? "localhost";
+            DatabaseName = registryService.GetValue(chaveGerenteRural, RegistryNames.DatabaseName) ?? nomeDoBanco;
             // The registry returns strings, so "8731" and "00:01:00" are the default port and
             // one-minute timeout, converted with ToInt and ToTimeSpan.
-            Port = (registryService.GetValue(chaveGerenteRural, "SERVICE_PORT") ?? "8731").ToInt();
-            TimeOut = (registryService.GetValue(chaveGerenteRural, "SERVICE_TIMEOUT") ?? "00:01:00").ToTimeSpan();
-            HostNameHistory = registryService.GetValue(chaveGerenteRural, "SERVICE_HOST_NAME_HISTORY") ?? string.Empty;
-            DatabaseNameHistory = registryService.GetValue(chaveGerenteRural, "DATABASE_NAME_HISTORY") ?? string.Empty;
+            Port = (registryService.GetValue(chaveGerenteRural, RegistryNames.ServicePort) ?? "8731").ToInt();
+            TimeOut = (registryService.GetValue(chaveGerenteRural, RegistryNames.ServiceTimeOut) ?? "00:01:00").ToTimeSpan();
+            HostNameHistory = registryService.GetValue(chaveGerenteRural, RegistryNames.ServiceHostNameHistory) ?? string.Empty;
+            DatabaseNameHistory = registryService.GetValue(chaveGerenteRural, RegistryNames.DatabaseNameHistory) ?? string.Empty;
             chaveGerenteRural.Close();
 
             // Retired hosts are migrated before the save, so the registry never keeps one of the
@@ -215,13 +215,13 @@ namespace Presentation.Infra.Context
         public static void Salva()
         {
             var registryService = new RegistryService();
-            RegistryKey chaveGerenteRural = registryService.GetKey(Microsoft.Win32.Registry.CurrentUser, @"Back Consultoria/Gerente Rural");
-            registryService.SetValue(chaveGerenteRural, "SERVICE_HOST_NAME", HostName, false);
-            registryService.SetValue(chaveGerenteRural, "DATABASE_NAME", DatabaseName, false);
-            registryService.SetValue(chaveGerenteRural, "SERVICE_PORT", Port, false);
-            registryService.SetValue(chaveGerenteRural, "SERVICE_TIMEOUT", TimeOut, false);
-            registryService.SetValue(chaveGerenteRural, "SERVICE_HOST_NAME_HISTORY", HostNameHistory, false);
-            registryService.SetValue(chaveGerenteRural, "DATABASE_NAME_HISTORY", DatabaseNameHistory, false);
+            RegistryKey chaveGerenteRural = registryService.GetKey(Microsoft.Win32.Registry.CurrentUser, $"{RegistryNames.RalbeRaoria}/{RegistryNames.GerenteRural}");
+            registryService.SetValue(chaveGerenteRural, RegistryNames.ServiceHostName, HostName, false);
+            registryService.SetValue(chaveGerenteRural, RegistryNames.DatabaseName, DatabaseName, false);
+            registryService.SetValue(chaveGerenteRural, RegistryNames.ServicePort, Port, false);
+            registryService.SetValue(chaveGerenteRural, RegistryNames.ServiceTimeOut, TimeOut, false);
+            registryService.SetValue(chaveGerenteRural, RegistryNames.ServiceHostNameHistory, HostNameHistory, false);
+            registryService.SetValue(chaveGerenteRural, RegistryNames.DatabaseNameHistory, DatabaseNameHistory, false);
             // Flush forces the values to be written to the registry now instead of waiting for the
             // key to close.
             chaveGerenteRural.Flush();
