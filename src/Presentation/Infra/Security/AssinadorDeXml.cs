@@ -32,7 +32,7 @@ namespace Presentation.Infra.Security
 			Reference reference = new Reference
 			{
 				Uri = ((id == null) ? string.Empty : ("#" + id)),
-				DigestMethod = "http://www.w3.org/2000/09/xmldsig#sha1"
+				DigestMethod = SignedXml.XmlDsigSHA1Url
 			};
 			// GetRSAPrivateKey returns null when the certificate has no usable RSA private key,
 			// and ComputeSignature then throws.
@@ -45,7 +45,7 @@ namespace Presentation.Infra.Security
 			KeyInfo keyInfo = new KeyInfo();
 			keyInfo.AddClause(new KeyInfoX509Data(certificado));
 			signedXml.KeyInfo = keyInfo;
-			signedXml.SignedInfo.SignatureMethod = "http://www.w3.org/2000/09/xmldsig#rsa-sha1";
+			signedXml.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA1Url;
 			signedXml.ComputeSignature();
 			XmlElement xml = signedXml.GetXml();
 			if (tagNameToSign == null)
@@ -71,7 +71,7 @@ namespace Presentation.Infra.Security
 			Reference reference = new Reference
 			{
 				Uri = ((id == null) ? string.Empty : ("#" + id)),
-				DigestMethod = "http://www.w3.org/2000/09/xmldsig#sha1"
+				DigestMethod = SignedXml.XmlDsigSHA1Url
 			};
 			// The enveloped transform must come before C14N. It strips the Signature element, so
 			// the digest matches what a verifier sees after insertion.
@@ -85,7 +85,7 @@ namespace Presentation.Infra.Security
 			KeyInfo keyInfo = new KeyInfo();
 			keyInfo.AddClause(new KeyInfoX509Data(certificado));
 			signedXml.KeyInfo = keyInfo;
-			signedXml.SignedInfo.SignatureMethod = "http://www.w3.org/2000/09/xmldsig#rsa-sha1";
+			signedXml.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA1Url;
 			// SignedInfo uses exclusive C14N while the referenced data uses inclusive C14N, and
 			// both must match what the receiver expects.
 			signedXml.SignedInfo.CanonicalizationMethod = SignedXml.XmlDsigExcC14NTransformUrl;
@@ -112,7 +112,7 @@ namespace Presentation.Infra.Security
 			Reference reference = new Reference
 			{
 				Uri = string.Empty,
-				DigestMethod = "http://www.w3.org/2000/09/xmldsig#sha1"
+				DigestMethod = SignedXml.XmlDsigSHA1Url
 			};
 			reference.AddTransform(new XmlDsigEnvelopedSignatureTransform());
 			reference.AddTransform(new XmlDsigC14NTransform());
@@ -127,7 +127,7 @@ namespace Presentation.Infra.Security
 			keyInfoX509Data.AddSubjectName(certificado.Subject);
 			keyInfo.AddClause(keyInfoX509Data);
 			signedXml.KeyInfo = keyInfo;
-			signedXml.SignedInfo.SignatureMethod = "http://www.w3.org/2000/09/xmldsig#rsa-sha1";
+			signedXml.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA1Url;
 			signedXml.ComputeSignature();
 			XmlElement xml = signedXml.GetXml();
 			if (tagNameToSign == null)
@@ -150,7 +150,7 @@ namespace Presentation.Infra.Security
 			Reference reference = new Reference
 			{
 				Uri = string.Empty,
-				DigestMethod = "http://www.w3.org/2000/09/xmldsig#sha1"
+				DigestMethod = SignedXml.XmlDsigSHA1Url
 			};
 			reference.AddTransform(new XmlDsigEnvelopedSignatureTransform());
 			reference.AddTransform(new XmlDsigC14NTransform());
@@ -164,7 +164,7 @@ namespace Presentation.Infra.Security
 			keyInfoX509Data.AddSubjectName(certificado.Subject);
 			keyInfo.AddClause(keyInfoX509Data);
 			signedXml.KeyInfo = keyInfo;
-			signedXml.SignedInfo.SignatureMethod = "http://www.w3.org/2000/09/xmldsig#rsa-sha1";
+			signedXml.SignedInfo.SignatureMethod = SignedXml.XmlDsigRSASHA1Url;
 			signedXml.ComputeSignature();
 			XmlElement xml = signedXml.GetXml();
 			if (tagNameToSign == null)
