@@ -90,10 +90,9 @@ namespace Presentation.Infra.Collections
             List<T> toBeSorted = this.Take(this.Count - ignorable).ToList();
             IEnumerable<T> toBeIgnored = ignorable > 0 ? this.Reverse().Take(ignorable) : null;
 
-            Type t = typeof(T);
             // GetProperty returns null for an unknown name, and the sort lambdas then throw when
             // they run; propertyName has to match a public property of T exactly.
-            var property = t.GetProperty(propertyName);
+            var property = typeof(T).GetProperty(propertyName);
 
             List<T> sorted = this.sortDirection == ListSortDirection.Ascending
                 ? toBeSorted.OrderBy(c => property.GetValue(c, null)).ToList()
@@ -122,8 +121,7 @@ namespace Presentation.Infra.Collections
             var toBeSorted = this.Take(this.Count - ignorable).ToList();
             IEnumerable<T> toBeIgnored = ignorable > 0 ? this.Reverse().Take(ignorable) : null;
 
-            Type t = typeof(T);
-            var property = t.GetProperty(propertyName);
+            var property = typeof(T).GetProperty(propertyName);
 
             List<T> sorted = this.sortDirection == ListSortDirection.Ascending
                 ? toBeSorted.OrderBy(c => property.GetValue(c, null)).ToList()
