@@ -193,7 +193,7 @@ namespace Presentation.Infra.Filtro
             {
                 // The first filter's options are rebuilt from the new full data. ApplyFilters then
                 // rebuilds the options of the remaining filters.
-                rebuildOptions(filtros.First());
+                rebuildOptions(OriginalData, filtros.First());
                 ApplyFilters();
             }
             FilteredData.ResetBindings();
@@ -216,12 +216,12 @@ namespace Presentation.Infra.Filtro
 
             filter.Options = new SelectableList(values.Distinct().ToList());
         }
-        private void rebuildOptions(Filtro filter)
+        private void rebuildOptions(ExtendedBindingList<T> source, Filtro filter)
         {
             var selectedOptions = filter.Options.ToDictionary(p => p.Caption);
             bool allSelected = !IsFiltered(filter.Name);
 
-            buildOptions(OriginalData, filter);
+            buildOptions(source, filter);
             filter.Options.ApplySelection(allSelected);
 
             foreach (var item in filter.Options)
@@ -236,19 +236,7 @@ namespace Presentation.Infra.Filtro
         {
             for (int index = startIndex; index < filtros.Count; index++)
             {
-                var filtro = filtros[index];
-                var selectedOptions = filtro.Options.ToDictionary(p => p.Caption);
-                bool allSelected = !IsFiltered(filtro.Name);
-                buildOptions(source, filtro);
-                filtro.Options.ApplySelection(allSelected);
-
-                foreach (var item in filtro.Options)
-                {
-                    if (selectedOptions.ContainsKey(item.Caption))
-                    {
-                        item.Selected = selectedOptions[item.Caption].Selected;
-                    }
-                }
+                rebuildOptions(source, filtros[index]);
             }            
         }
         /// <summary>
